@@ -131,14 +131,12 @@ public class Game : Common
 
 
     /// <summary>
-    /// CheckSave must run first, since a failed load reaches ShowError and clears
-    /// didGameLoadSuccessfully, which skips loading the events.
+    /// A failed load reaches ShowError and clears didGameLoadSuccessfully, which skips CheckSave and
+    /// loading the events, as there are none to check the save against.
     /// </summary>
     protected override void Start()
     {
         base.Start();
-
-        CheckSave();
 
         // Make sure parliament button doesn't work until it's unlocked
         powers[3].gameObject.GetComponentInParent<EventTrigger>().enabled = false;
@@ -146,6 +144,8 @@ public class Game : Common
         // Load in events if save file wasn't corrupted
         if (didGameLoadSuccessfully == true)
         {
+            CheckSave();
+
             //Load Date and info of the initial event
             currentYear = eventCollection.initialYear;
             currentMonth = eventCollection.initialMonth;
