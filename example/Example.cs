@@ -158,7 +158,7 @@ public static class Example
 			Button button => button.interactable ? "enabled" : "disabled",
 			Image image => (image.sprite?.name ?? "blank") + " " + image.color + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00") : ""),
 			AudioSource source => source.clip == null ? "silent" : source.clip.name + (source.isPlaying ? " playing" : source.time > 0f ? " paused" : " stopped")
-				+ (source.pitch != 1f ? " at pitch " + source.pitch.ToString("0.00") : "") + (source.loop ? ", looping" : "") + (source.mute ? ", muted" : ""),
+				+ " at " + source.time.ToString("0.0") + "s" + (source.pitch != 1f ? " at pitch " + source.pitch.ToString("0.00") : "") + (source.loop ? ", looping" : "") + (source.mute ? ", muted" : ""),
 			Animator animator when animator.values.Count > 0 => string.Join(", ", animator.values.Select(p => p.Key + " " + p.Value)),
 			_ => null
 		};

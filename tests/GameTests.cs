@@ -107,12 +107,12 @@ public class GameTests
 
 		Assert.Equal("shown", Play.Show("Game.pauseMenu"));
 		Assert.Equal("hidden", Play.Show("Game.choices"));
-		Assert.EndsWith("paused", Play.Show("Audio.music"));
+		Assert.Contains(" paused ", Play.Show("Audio.music"));
 
 		Play.Do("Game.PauseGame", "key Information");
 
 		Assert.Equal("hidden", Play.Show("Game.pauseMenu"));
-		Assert.EndsWith("playing", Play.Show("Audio.music"));
+		Assert.Contains(" playing ", Play.Show("Audio.music"));
 		Assert.DoesNotContain("transparent", Play.Show("Game.mainEventCard.eventOutcome"));
 		Assert.Equal("hidden", Play.Show("Game.choices"));
 
