@@ -144,15 +144,20 @@ public static class Example
 		return screen.ToString();
 	}
 
+	static string Quote(string text)
+	{
+		return "\"" + text.Replace("\n", "\\n") + "\"";
+	}
+
 	static void Show(StringBuilder screen, string path, object value)
 	{
 		string text = value switch
 		{
 			GameObject gameObject => !gameObject.activeInHierarchy ? "hidden" : "shown" + (gameObject.transform.position.y != 0f ? " at height " + gameObject.transform.position.y.ToString("0.0") : ""),
 			Component component when !component.gameObject.activeInHierarchy => "hidden",
-			Text label => "\"" + label.text + "\"" + (label.color.a > 0f ? "" : " (transparent)"),
-			InputField field => "\"" + field.text + "\"" + (field.interactable ? "" : " (locked)"),
-			Dropdown dropdown => "\"" + dropdown.captionText.text + "\" of [" + string.Join(" | ", dropdown.options.Select(o => o.text)) + "]" + (dropdown.interactable ? "" : " (locked)"),
+			Text label => Quote(label.text) + (label.color.a > 0f ? "" : " (transparent)"),
+			InputField field => Quote(field.text) + (field.interactable ? "" : " (locked)"),
+			Dropdown dropdown => Quote(dropdown.captionText.text) + " of [" + string.Join(" | ", dropdown.options.Select(o => o.text)) + "]" + (dropdown.interactable ? "" : " (locked)"),
 			Toggle toggle => toggle.isOn ? "on" : "off",
 			Slider slider => slider.value.ToString(),
 			Button button => button.interactable ? "enabled" : "disabled",

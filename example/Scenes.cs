@@ -80,6 +80,8 @@ public static class Scenes
 			button.transform.parent = holder.transform;
 		}
 
+		// The information is edited only while the info view is open, and it is closed at first.
+		((InputField)Get(editor, "characterInfo")).interactable = false;
 		((GameObject)Get(editor, "menu")).SetActive(false);
 		Animate(editor, null);
 	}

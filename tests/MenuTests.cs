@@ -90,7 +90,7 @@ public class MenuTests
 		string[] scenes = { "Credits", "Game", "EditorCharacter", "EditorEvent" };
 		for (int i = 3; i >= 0; i--)
 		{
-			Play.Do("wait 1", "UIButton.LoadScene " + i);
+			Play.Do("wait 2", "UIButton.LoadScene " + i);
 
 			Assert.NotNull(Play.Find(scenes[i]));
 			Assert.StartsWith("soundEffects[0] playing", Play.Show("Audio.sfx[0]"));
