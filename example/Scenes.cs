@@ -97,6 +97,10 @@ public static class Scenes
 		foreach (Text button in (Text[])Get(editor, "eventEditorPrereqButton"))
 			button.text = "Left";
 
+		// The name and detail fields stand on the card in place of its texts, which Common leaves alone when unset.
+		Set(editor, "eventName", null);
+		Set(editor, "eventDetail", null);
+		((InputField)Get(editor, "eventEditorInfo")).interactable = false;
 		((GameObject)Get(editor, "menu")).SetActive(false);
 		Animate(editor, null);
 	}
