@@ -20,7 +20,6 @@ public static class Example
 
 	public static void Main(string[] args)
 	{
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Start(args.Length > 0 ? int.Parse(args[0]) : 0, args.Length > 1 ? args[1] : "data");
 		Console.Write(Screen());
 
@@ -39,6 +38,7 @@ public static class Example
 	//Sets the data folder, loads the scene and runs its first frame.
 	public static void Start(int scene, string dataFolder)
 	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
 		Application.dataPath = Path.GetFullPath(dataFolder);
 		SceneManager.builder = Scenes.Build;
@@ -179,14 +179,8 @@ public static class Example
 		}
 		else if (value is MonoBehaviour script)
 		{
-			for (Type type = script.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-			{
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
-						Show(screen, path + "." + field.Name, field.GetValue(script));
-				}
-			}
+			foreach (FieldInfo field in Scenes.Serialized(script))
+				Show(screen, path + "." + field.Name, field.GetValue(script));
 		}
 	}
 }

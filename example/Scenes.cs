@@ -51,15 +51,13 @@ public static class Scenes
 		Image[] powers = (Image[])Get(game, "powers");
 		foreach (Image power in powers)
 			power.fillAmount = 0.5f;
-		GameObject parliamentButton = new GameObject("parliamentButton");
-		parliamentButton.AddComponent<EventTrigger>();
-		parliamentButton.transform.parent = game.transform;
-		powers[3].transform.parent = parliamentButton.transform;
+		Hold(powers[3], "parliamentButton").AddComponent<EventTrigger>();
 
-		Card((EventCard)Get(game, "animatedEventCard"));
+		EventCard animatedEventCard = (EventCard)Get(game, "animatedEventCard");
+		Card(animatedEventCard);
+		animatedEventCard.gameObject.SetActive(false);
 		foreach (string hidden in new[] { "pauseMenu", "gameOver", "errorScreen" })
 			((GameObject)Get(game, hidden)).SetActive(false);
-		((EventCard)Get(game, "animatedEventCard")).gameObject.SetActive(false);
 
 		Animate(game, ((Text)Get(game, "initialMonthAndYearText")).gameObject);
 	}
@@ -74,11 +72,7 @@ public static class Scenes
 
 		// Each colour button sits under its own object, which SetupColourButtons hides.
 		foreach (Image button in (List<Image>)Get(editor, "colourButtons"))
-		{
-			GameObject holder = new GameObject(button.name + " holder");
-			holder.transform.parent = editor.transform;
-			button.transform.parent = holder.transform;
-		}
+			Hold(button, button.name + " holder");
 
 		// The information is edited only while the info view is open, and it is closed at first.
 		((InputField)Get(editor, "characterInfo")).interactable = false;
@@ -106,7 +100,7 @@ public static class Scenes
 	}
 
 	//Adds a script on its own object, with each serialized reference filled; the screens' scripts get an Animator.
-	public static T Add<T>() where T : MonoBehaviour
+	static T Add<T>() where T : MonoBehaviour
 	{
 		GameObject gameObject = new GameObject(typeof(T).Name);
 
@@ -118,17 +112,27 @@ public static class Scenes
 		return script;
 	}
 
-	static void Wire(MonoBehaviour script)
+	//The fields that the engine fills from the scene: public ones and those marked SerializeField.
+	public static IEnumerable<FieldInfo> Serialized(MonoBehaviour script)
 	{
 		for (Type type = script.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
 		{
 			foreach (FieldInfo field in type.GetFields(FIELDS))
 			{
-				object value = field.IsPublic || field.IsDefined(typeof(SerializeField)) ? Make(field.FieldType, field.Name, script.transform) : null;
-
-				if (value != null)
-					field.SetValue(script, value);
+				if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
+					yield return field;
 			}
+		}
+	}
+
+	static void Wire(MonoBehaviour script)
+	{
+		foreach (FieldInfo field in Serialized(script))
+		{
+			object value = Make(field.FieldType, field.Name, script.transform);
+
+			if (value != null)
+				field.SetValue(script, value);
 		}
 	}
 
@@ -178,6 +182,15 @@ public static class Scenes
 			Wire(script);
 
 		return component;
+	}
+
+	//Puts a new object between a component and its parent.
+	static GameObject Hold(Component child, string name)
+	{
+		GameObject holder = new GameObject(name);
+		holder.transform.parent = child.transform.parent;
+		child.transform.parent = holder.transform;
+		return holder;
 	}
 
 	//An event card's shadow and dim are images, and the character's parts are drawn on the character.

@@ -14,7 +14,7 @@ public class Object
 	public string name;
 	internal bool destroyed;
 
-	//Ends an object at the end of the frame.
+	//Ends a game object at the end of the frame.
 	public static void Destroy(Object obj)
 	{
 		Engine.destroyQueue.Add(obj);
