@@ -308,8 +308,12 @@ public static class Engine
 		if (gameObject.destroyed)
 			return;
 
+		// Each child below sends its own OnDisable as it ends.
 		if (gameObject.activeInHierarchy)
-			Activate(gameObject, false);
+		{
+			foreach (Behaviour behaviour in gameObject.components.OfType<Behaviour>().Where(b => b.awake && b.enabled).ToList())
+				Send(behaviour, "OnDisable");
+		}
 
 		foreach (Transform child in gameObject.transform.children.ToList())
 			End(child.gameObject);

@@ -275,7 +275,8 @@ public static class PlayerPrefs
 
 	public static void Save()
 	{
-		File.WriteAllLines(Path.Combine(Application.dataPath, "PlayerPrefs.data"), Values().Select(p => p.Key + "=" + p.Value));
+		Dictionary<string, int> saved = Values();
+		File.WriteAllLines(loadedFrom, saved.Select(p => p.Key + "=" + p.Value));
 	}
 }
 
