@@ -115,6 +115,9 @@ public static class Example
 	//Does what a user does to a control.
 	static void Change(object control, string value)
 	{
+		if (control is Selectable { interactable: false })
+			throw new ArgumentException("the " + control.GetType().Name + " is locked");
+
 		switch (control)
 		{
 			case GameObject gameObject: gameObject.SetActive(bool.Parse(value)); break;

@@ -49,9 +49,13 @@ public class CharacterEditorTests
 		Assert.StartsWith("\"Unnamed character\" of [Unnamed character |", Play.Show("EditorCharacter.characters"));
 		Assert.EndsWith("(locked)", Play.Show("EditorCharacter.characterInfo"));
 
-		Play.Do("EditorCharacter.ShowEventInfo");
+		Play.Do("set EditorCharacter.characterInfo Typed");
 
-		Assert.DoesNotContain("locked", Play.Show("EditorCharacter.characterInfo"));
+		Assert.Equal("\"Ashby rode with the army through the wars and expects to be remembered for it.\" (locked)", Play.Show("EditorCharacter.characterInfo"));
+
+		Play.Do("EditorCharacter.ShowEventInfo", "set EditorCharacter.characterInfo Typed");
+
+		Assert.Equal("\"Typed\"", Play.Show("EditorCharacter.characterInfo"));
 
 		Play.Do("EditorCharacter.ShowEventInfo");
 
