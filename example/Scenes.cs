@@ -74,6 +74,9 @@ public static class Scenes
 		foreach (Image button in (List<Image>)Get(editor, "colourButtons"))
 			Hold(button, button.name + " holder");
 
+		// The name and title fields stand on the card in place of its texts, which Common leaves alone when unset.
+		Set(editor, "eventName", null);
+		Set(editor, "eventDetail", null);
 		// The information is edited only while the info view is open, and it is closed at first.
 		((InputField)Get(editor, "characterInfo")).interactable = false;
 		((GameObject)Get(editor, "menu")).SetActive(false);

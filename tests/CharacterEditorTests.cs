@@ -15,7 +15,7 @@ public class CharacterEditorTests
 
 		Assert.Equal("\"Colonel Ashby\" of [Colonel Ashby | Master Pell | Unnamed character | New...]", Play.Show("EditorCharacter.characters"));
 		Assert.Equal("\"Officer of Horse\"", Play.Show("EditorCharacter.characterTitle"));
-		Assert.Equal("\"Colonel Ashby\"", Play.Show("EditorCharacter.eventName"));
+		Assert.Equal("\"Colonel Ashby\"", Play.Show("EditorCharacter.characterName"));
 		Assert.Equal("hats[1] RGBA(0.100, 0.100, 0.100, 1.000)", Play.Show("EditorCharacter.mainEventCard.characterHat"));
 		Assert.Equal("blank RGBA(0.870, 0.670, 0.520, 1.000)", Play.Show("EditorCharacter.colourButtons[0]"));
 		Assert.Equal("blank RGBA(0.550, 0.350, 0.150, 1.000)", Play.Show("EditorCharacter.colourButtons[4]"));
