@@ -426,6 +426,7 @@ public class EditorCharacter : CommonEditor
 		{
 			// Create new character and data
 			currentCharacter = new Character(GetUniqueID(characterCollection.characters.Count));
+			usedIds.Add(currentCharacter.id);
 			// Appending at the end keeps the list position equal to currentCharacterIndex, which
 			// was taken from the "new" option.
 			characterCollection.characters.Add(currentCharacter);

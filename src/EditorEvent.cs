@@ -487,6 +487,7 @@ public class EditorEvent : CommonEditor
 		{
 			// Create new event and data
 			currentEvent = new Event(GetUniqueID(eventCollection.events.Count));
+			usedIds.Add(currentEvent.id);
 			// Appending at the end keeps the list position equal to currentEventIndex, which was
 			// taken from the "New..." option.
 			eventCollection.events.Add(currentEvent);

@@ -101,8 +101,14 @@ public class CharacterEditorTests
 
 		Assert.Equal("\"Unnamed character\" of [Colonel Ashby | Master Pell | Unnamed character | Unnamed character | New...]", Play.Show("EditorCharacter.characters"));
 		Assert.Equal("\"\"", Play.Show("EditorCharacter.characterName"));
+		Assert.Null(Play.Show("EditorCharacter.eventName"));
 		Assert.DoesNotContain(characters[3].id, new[] { 1, 2, 3, -1 });
 		Assert.Matches("^hats\\[\\d\\] ", Play.Show("EditorCharacter.mainEventCard.characterHat"));
+
+		for (int i = 0; i < 500; i++)
+			Play.Do("set EditorCharacter.characters 9999", "EditorCharacter.SelectCharacter");
+
+		Assert.Equal(504, characters.Select(c => c.id).Distinct().Count());
 	}
 
 	[Fact]

@@ -114,8 +114,12 @@ public class EventEditorTests
 		Assert.Equal("\"Unnamed event\"", Play.Show("EditorEvent.eventsDropdown").Split(" of ")[0]);
 		Assert.Equal("New...", ((Dropdown)Play.Find("EditorEvent.eventsDropdown")).options.Last().text);
 		Assert.Equal("\"\"", Play.Show("EditorEvent.eventEditorQuestion"));
-		Assert.Single(collection.events, e => e.id == collection.events.Last().id);
 		Assert.NotEqual(-1, collection.events.Last().id);
+
+		for (int i = 0; i < 500; i++)
+			Play.Do("set EditorEvent.eventsDropdown 9999", "EditorEvent.SelectEvent");
+
+		Assert.Equal(collection.events.Count, collection.events.Select(e => e.id).Distinct().Count());
 	}
 
 	[Fact]
