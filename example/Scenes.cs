@@ -94,6 +94,13 @@ public static class Scenes
 		foreach (Text button in (Text[])Get(editor, "eventEditorPrereqButton"))
 			button.text = "Left";
 
+		// Each effect slider shows its number beside it when its value changes.
+		foreach (EditorChoice choice in new[] { "eventLeftChoice", "eventRightChoice" }.Select(side => (EditorChoice)Get(editor, side)))
+		{
+			foreach (string effect in new[] { "effectOnChurch", "effectOnPopulace", "effectOnMilitary", "effectOnParliament" })
+				((Slider)Get(choice, effect)).onValueChanged.AddListener(value => choice.UpdateEffectValues());
+		}
+
 		// The name and detail fields stand on the card in place of its texts, which Common leaves alone when unset.
 		Set(editor, "eventName", null);
 		Set(editor, "eventDetail", null);

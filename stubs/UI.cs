@@ -50,7 +50,39 @@ public class Toggle : Selectable
 
 public class Slider : Selectable
 {
-	public float value;
+	//The listeners that a change of the value calls, as the engine's event does.
+	public class SliderEvent
+	{
+		private Action<float> listeners;
+
+		public void AddListener(Action<float> listener)
+		{
+			listeners += listener;
+		}
+
+		public void Invoke(float value)
+		{
+			listeners?.Invoke(value);
+		}
+	}
+
+	private float current;
+
+	public SliderEvent onValueChanged = new SliderEvent();
+
+	//Calls the listeners when the value changes.
+	public float value
+	{
+		get { return current; }
+		set
+		{
+			if (value == current)
+				return;
+
+			current = value;
+			onValueChanged.Invoke(value);
+		}
+	}
 }
 
 public class Dropdown : Selectable

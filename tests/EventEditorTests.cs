@@ -39,6 +39,7 @@ public class EventEditorTests
 		Assert.Equal("\"Colonel Ashby\"", Play.Show("EditorEvent.eventEditorNamePlaceholder"));
 		Assert.Equal("on", Play.Show("EditorEvent.eventLeftChoice.isHistorical"));
 		Assert.Equal("-2", Play.Show("EditorEvent.eventRightChoice.effectOnMilitary"));
+		Assert.Equal("\"-2\"", Play.Show("EditorEvent.eventRightChoice.effectValues[2]"));
 		Assert.Equal("eventBackgrounds[1] RGBA(0.900, 0.850, 0.700, 1.000)", Play.Show("EditorEvent.mainEventCard.eventBackground"));
 		Assert.Equal("blank RGBA(0.900, 0.850, 0.700, 1.000)", Play.Show("EditorEvent.colourButton"));
 	}
@@ -77,7 +78,7 @@ public class EventEditorTests
 		Assert.Equal("hidden", Play.Show("EditorEvent.mainEventCard.displayedCharacter"));
 		Assert.Equal("\"Enter event name here...\"", Play.Show("EditorEvent.eventEditorNamePlaceholder"));
 
-		Play.Do("set EditorEvent.eventLeftChoice.effectOnChurch 3", "EditorEvent.eventLeftChoice.UpdateEffectValues", "EditorEvent.SetPrereqChoice 1", "EditorEvent.SetPrereqChoice 1",
+		Play.Do("set EditorEvent.eventLeftChoice.effectOnChurch 3", "EditorEvent.SetPrereqChoice 1", "EditorEvent.SetPrereqChoice 1",
 			"EditorEvent.ChangeBackground", "EditorEvent.ChangeBackgroundColor", "EditorEvent.ShowEventInfo");
 
 		Assert.Equal("\"3\"", Play.Show("EditorEvent.eventLeftChoice.effectValues[0]"));
