@@ -11,7 +11,7 @@ public class GameTests
 	static void Begin()
 	{
 		Play.Start(1);
-		Play.Do("set Game.choices true", "set Game.tutorialScreen false");
+		Play.Do("set Game.choices true", "set Game.pauseButton true", "set Game.tutorialScreen false");
 	}
 
 	[Fact]
