@@ -74,13 +74,7 @@ public static class Scenes
 		foreach (Image button in (List<Image>)Get(editor, "colourButtons"))
 			Hold(button, button.name + " holder");
 
-		// The name and title fields stand on the card in place of its texts, which Common leaves alone when unset.
-		Set(editor, "eventName", null);
-		Set(editor, "eventDetail", null);
-		// The information is edited only while the info view is open, and it is closed at first.
-		((InputField)Get(editor, "characterInfo")).interactable = false;
-		((GameObject)Get(editor, "menu")).SetActive(false);
-		Animate(editor, null);
+		Editor(editor, "characterInfo");
 	}
 
 	static void BuildEventEditor()
@@ -101,10 +95,16 @@ public static class Scenes
 				((Slider)Get(choice, effect)).onValueChanged.AddListener(value => choice.UpdateEffectValues());
 		}
 
-		// The name and detail fields stand on the card in place of its texts, which Common leaves alone when unset.
+		Editor(editor, "eventEditorInfo");
+	}
+
+	//What both editors' scenes hold: the name and detail input fields stand on the card in place of its texts, which
+	//Common leaves alone when unset; the information is edited only while the info view is open, closed at first.
+	static void Editor(CommonEditor editor, string info)
+	{
 		Set(editor, "eventName", null);
 		Set(editor, "eventDetail", null);
-		((InputField)Get(editor, "eventEditorInfo")).interactable = false;
+		((InputField)Get(editor, info)).interactable = false;
 		((GameObject)Get(editor, "menu")).SetActive(false);
 		Animate(editor, null);
 	}
