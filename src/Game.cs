@@ -350,7 +350,16 @@ public class Game : Common
         }
 
         // No power imbalances. We will now try to find the next event
-        DisplayEvent(FindNextEvent());
+        Event nextEvent = FindNextEvent();
+
+        // No event qualifies, so the game cannot go on
+        if (nextEvent == null)
+        {
+            ShowError("No event can follow. Please check the event data file.");
+            return;
+        }
+
+        DisplayEvent(nextEvent);
     }
 
     /// <summary>
@@ -560,7 +569,8 @@ public class Game : Common
             }
 
             // Now check for a random event outside of the year that will get triggered only if the prerequisites have been met.
-            Event randomEvent = randomEvents[UnityEngine.Random.Range(0, randomEvents.Count)];
+            // Null when there are no random events; the loop below is then skipped.
+            Event randomEvent = randomEvents.Count > 0 ? randomEvents[UnityEngine.Random.Range(0, randomEvents.Count)] : null;
 
             // Keep track of which random events have been looked at
             List<Event> lookedAtRandomEvents  = new List<Event>();

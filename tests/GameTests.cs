@@ -166,6 +166,25 @@ public class GameTests
 	}
 
 	[Fact]
+	public void WhenNoEventCanFollowTheErrorShows()
+	{
+		// The one random event left waits on a left answer to event 2; then none are left.
+		foreach (bool none in new[] { false, true })
+		{
+			Begin();
+			Dictionary<int, char> completed = (Dictionary<int, char>)Play.Find("Game.completedEventsAndChoices");
+			foreach (int id in new[] { 2, 3, 4, 5, 6, 7 })
+				completed.Add(id, 'r');
+			((List<Event>)Play.Find("Game.randomEvents")).RemoveAll(e => none || e.id != 22);
+			Play.Do("Game.ContinueGame true");
+
+			Assert.Equal("shown", Play.Show("Game.errorScreen"));
+			Assert.Equal("\"No event can follow. Please check the event data file.\"", Play.Show("Game.errorMessage"));
+			Assert.Equal("hidden", Play.Show("Game.choices"));
+		}
+	}
+
+	[Fact]
 	public void TheSaveKeepsOnlyEndingsThatStillExist()
 	{
 		Play.Start(1, folder => File.WriteAllText(Path.Combine(folder, "Save.data"), "{ \"endingsSeen\": [ 3, 999, 7, 20, 100 ] }"));
