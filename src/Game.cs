@@ -523,7 +523,7 @@ public class Game : Common
         {
             eventInfoButton.SetActive(false);
         }
-        else if (eventInfoButton.activeSelf == false)
+        else if (mainEventCard.eventOutcome.text != "" && eventInfoButton.activeSelf == false)
         {
             eventInfoButton.SetActive(true);
         }
