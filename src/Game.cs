@@ -363,7 +363,8 @@ public class Game : Common
     }
 
     /// <summary>
-    /// Toggles pause. Ignored during the card animation so it cannot interrupt the transition.
+    /// Toggles pause. Ignored during the card animation so it cannot interrupt the transition, and
+    /// on the game over and error screens.
     /// </summary>
     public void PauseGame()
     {
@@ -371,6 +372,12 @@ public class Game : Common
 
         // Don't pause the game if the animated event card is showing
         if (animatedEventCard.gameObject.activeSelf == true)
+        {
+            return;
+        }
+
+        // Don't pause the game once it has ended or failed to load
+        if (gameOver.activeSelf == true || errorScreen.activeSelf == true)
         {
             return;
         }
