@@ -94,7 +94,10 @@ public class CommonEditor : Common
 		{
 			//If we didn't find a character then select none.
 			if (!isCharacterSelected)
+			{
 				characters.value = 0;
+				characters.captionText.text = "None";
+			}
 		}
 	}
 
